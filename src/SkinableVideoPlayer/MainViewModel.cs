@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Windows.Controls;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
 using System.Collections.ObjectModel;
 using System.ServiceModel;
 using System.Windows.Interop;
