@@ -130,6 +130,9 @@ namespace SkinableVideoPlayer
             _Rewinding = false;
             _Forwarding = false;
             _InrementalValue = 3;
+            // Before any media has opened there is no element or no length to seek in.
+            if (MyMediaElement == null || !MyMediaElement.NaturalDuration.HasTimeSpan)
+                return;
             var seconds = MyMediaElement.NaturalDuration.TimeSpan.TotalSeconds;
             // Truncated to whole seconds: 0.25 of a 130.8 s clip seeks to 32 s.
             int secondsIn = (int)(seconds * percentComplete);

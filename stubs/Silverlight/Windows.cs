@@ -57,7 +57,11 @@ namespace System.Windows
         public Duration(TimeSpan timeSpan)
         {
             TimeSpan = timeSpan;
+            HasTimeSpan = true;
         }
+
+        /// <summary>False for a length not known yet, as on an element whose media has not opened.</summary>
+        public bool HasTimeSpan { get; }
 
         public TimeSpan TimeSpan { get; }
     }

@@ -84,6 +84,15 @@ namespace SkinableVideoPlayer.Tests
         public void ClickOnTheSeekBarSeeksToWholeSeconds()
         {
             Skin skin = new Skin(Site, 130.8);
+            // A click before any media has opened, while the element's length is not known yet.
+            skin.Run(() =>
+            {
+                skin.Media.NaturalDuration = new Duration();
+                skin.SeekBar.RaiseMouseLeftButtonDown(new Point(150, 0));
+                skin.Media.NaturalDuration = new Duration(TimeSpan.FromSeconds(130.8));
+            });
+            Assert.Null(skin.ViewModel.CurrentProgressProperty);
+
             skin.Open("a.wmv");
             skin.Press(skin.ViewModel.PauseVideoCommand);
 
