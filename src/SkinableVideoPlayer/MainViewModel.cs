@@ -433,7 +433,9 @@ namespace SkinableVideoPlayer
             {
                 if (EventArgs.Error == null)
                 {
-                    // Items are appended, so calling this again adds the same names a second time.
+                    // The list is filled anew, so calling this again does not add the same names a
+                    // second time.
+                    SilverlightVideoList.Clear();
                     foreach (var item in EventArgs.Result)
                         SilverlightVideoList.Add(item);
 
