@@ -8,7 +8,7 @@ namespace SkinableVideoPlayer
     {
         /// <summary>
         /// The handler is attached to a new client for each call and is raised once, when
-        /// GetVideosAsync completes.
+        /// GetVideosAsync completes; the client is released after it.
         /// </summary>
         public static void GetVideos(string BaseWebAddress, EventHandler<GetVideosCompletedEventArgs> eh)
         {
@@ -20,6 +20,14 @@ namespace SkinableVideoPlayer
             webClient.Endpoint.Address = endpointAddr;
 
             webClient.GetVideosCompleted += eh;
+            // Once it has answered the client is closed, or aborted when the call failed.
+            webClient.GetVideosCompleted += delegate(object sender, GetVideosCompletedEventArgs e)
+            {
+                if (e.Error == null)
+                    webClient.Close();
+                else
+                    webClient.Abort();
+            };
 
             webClient.GetVideosAsync();
         }
