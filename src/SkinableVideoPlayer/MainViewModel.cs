@@ -90,8 +90,7 @@ namespace SkinableVideoPlayer
 
         public void SetMediaElement(object param)
         {
-            MediaElement e = (MediaElement)param;
-            MyMediaElement = e;
+            MyMediaElement = (MediaElement)param;
             // The progress timer is only created once media opens, so Play, Stop, Pause, Rewind
             // and Forward assume MediaOpened has already run.
             MyMediaElement.MediaOpened += new RoutedEventHandler(MyMediaElement_MediaOpened);
@@ -136,7 +135,7 @@ namespace SkinableVideoPlayer
             var seconds = MyMediaElement.NaturalDuration.TimeSpan.TotalSeconds;
             // Truncated to whole seconds: 0.25 of a 130.8 s clip seeks to 32 s.
             int secondsIn = (int)(seconds * percentComplete);
-            MyMediaElement.Position = new TimeSpan(0, 0, (int)secondsIn);
+            MyMediaElement.Position = new TimeSpan(0, 0, secondsIn);
             this.SetCurrentPosition();
         }
 
