@@ -28,7 +28,7 @@ namespace SkinableVideoPlayer
         /// Seconds jumped per timer tick while rewinding or fast-forwarding; starts at 3, grows by
         /// one per extra press and is reset to 3 by any other action.
         /// </summary>
-        private double _InrementalValue = 3;
+        private double _IncrementalValue = 3;
 
         public MainViewModel()
         {
@@ -128,7 +128,7 @@ namespace SkinableVideoPlayer
         {
             _Rewinding = false;
             _Forwarding = false;
-            _InrementalValue = 3;
+            _IncrementalValue = 3;
             // Before any media has opened there is no element or no length to seek in.
             if (MyMediaElement == null || !MyMediaElement.NaturalDuration.HasTimeSpan)
                 return;
@@ -145,7 +145,7 @@ namespace SkinableVideoPlayer
         {
             _Rewinding = false;
             _Forwarding = false;
-            _InrementalValue = 3;
+            _IncrementalValue = 3;
             MyMediaElement.Play();
             progressTimer.Start();
         }
@@ -169,7 +169,7 @@ namespace SkinableVideoPlayer
         {
             _Rewinding = false;
             _Forwarding = false;
-            _InrementalValue = 3;
+            _IncrementalValue = 3;
             MyMediaElement.Stop();
             progressTimer.Stop();
 
@@ -209,7 +209,7 @@ namespace SkinableVideoPlayer
                 {
                     _Rewinding = false;
                     _Forwarding = false;
-                    _InrementalValue = 3;
+                    _IncrementalValue = 3;
                 }
                 else
                 {
@@ -236,7 +236,7 @@ namespace SkinableVideoPlayer
         {
             _Rewinding = false;
             _Forwarding = false;
-            _InrementalValue = 3;
+            _IncrementalValue = 3;
             // The video address is the base address plus "/Video/" plus the file name taken from
             // the list.
             string newVideo = string.Format("{0}/Video/{1}", BaseAddressProperty, (string)param);
@@ -260,7 +260,7 @@ namespace SkinableVideoPlayer
             {
                 _Rewinding = false;
                 _Forwarding = false;
-                _InrementalValue = 3;
+                _IncrementalValue = 3;
                 Content c = Application.Current.Host.Content;
                 c.IsFullScreen = true;
                 VideoBrush vb = new VideoBrush();
@@ -301,7 +301,7 @@ namespace SkinableVideoPlayer
             // Switching direction restarts the step at 3 before it is incremented, so the first
             // press in a direction moves 4 s per tick.
             if (_Forwarding)
-                _InrementalValue = 3;
+                _IncrementalValue = 3;
 
             _Rewinding = true;
             _Forwarding = false;
@@ -309,7 +309,7 @@ namespace SkinableVideoPlayer
             // in one-second jumps.
             MyMediaElement.Pause();
 
-            _InrementalValue++;
+            _IncrementalValue++;
 
             if (!progressTimer.IsEnabled)
                 progressTimer.Start();
@@ -325,13 +325,13 @@ namespace SkinableVideoPlayer
         public void ForwardVideo(object param)
         {
             if (_Rewinding)
-                _InrementalValue = 3;
+                _IncrementalValue = 3;
 
             _Rewinding = false;
             _Forwarding = true;
             MyMediaElement.Pause();
 
-            _InrementalValue++;
+            _IncrementalValue++;
 
             if (!progressTimer.IsEnabled)
                 progressTimer.Start();
@@ -366,10 +366,10 @@ namespace SkinableVideoPlayer
                 seconds = (int)MyMediaElement.Position.TotalSeconds;
 
                 if (_Rewinding)
-                    seconds = (int)(seconds - _InrementalValue);
+                    seconds = (int)(seconds - _IncrementalValue);
 
                 if (_Forwarding)
-                    seconds = (int)(seconds + _InrementalValue);
+                    seconds = (int)(seconds + _IncrementalValue);
 
 
                 // TimeSpan(0, 0, seconds) takes whole seconds, so sub-second position is dropped
@@ -526,7 +526,7 @@ namespace SkinableVideoPlayer
                 {
                     _Rewinding = false;
                     _Forwarding = false;
-                    _InrementalValue = 3;
+                    _IncrementalValue = 3;
                 }
             }
         }
