@@ -428,14 +428,14 @@ namespace SkinableVideoPlayer
         private void LoadListOfVideos()
         {
             // The callback runs once the service answers; on error the list is left as it is.
-            SilverlightVideos.GetVideos(BaseAddressProperty, delegate(Object Param, GetVideosCompletedEventArgs EventArgs)
+            SilverlightVideos.GetVideos(BaseAddressProperty, delegate(Object sender, GetVideosCompletedEventArgs e)
             {
-                if (EventArgs.Error == null)
+                if (e.Error == null)
                 {
                     // The list is filled anew, so calling this again does not add the same names a
                     // second time.
                     SilverlightVideoList.Clear();
-                    foreach (var item in EventArgs.Result)
+                    foreach (var item in e.Result)
                         SilverlightVideoList.Add(item);
 
                     if (SilverlightVideoList.Count > 0)
